@@ -29,6 +29,25 @@ namespace ConsoleUi.AdrService {
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class GetAddressesCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        private object[] results;
+        
+        public GetAddressesCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        public EntitiesLayer.Address[] Result {
+            get {
+                base.RaiseExceptionIfNecessary();
+                return ((EntitiesLayer.Address[])(this.results[0]));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class AddressServiceClient : System.ServiceModel.ClientBase<IAddressService>, IAddressService {
         
         private BeginOperationDelegate onBeginGetAddressesDelegate;
