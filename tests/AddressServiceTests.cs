@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Threading.Tasks;
 using ConsoleUi.AdrService;
@@ -44,7 +43,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void GetAddressesAsyncDeliversTheRows()
+        public async Task GetAddressesAsyncDeliversTheRows()
         {
             service.Seed("1970 Napa Ct.", "9833 Mt. Dias Blv.");
             var client = service.NewClient();
@@ -53,8 +52,8 @@ namespace BackEnd.Tests
 
             client.GetAddressesAsync();
 
-            Assert.True(completed.Task.Wait(TimeSpan.FromSeconds(30)));
-            Assert.Equal(new[] { "1970 Napa Ct.", "9833 Mt. Dias Blv." }, completed.Task.Result.Result.Select(a => a.AddressLine1));
+            var result = await completed.Task;
+            Assert.Equal(new[] { "1970 Napa Ct.", "9833 Mt. Dias Blv." }, result.Result.Select(a => a.AddressLine1));
         }
     }
 }

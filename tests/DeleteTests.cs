@@ -47,6 +47,20 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void DeletingAnEntityDetachesItsRelatedEntitiesThatDoNotCascade()
+        {
+            var unit = new UnitMeasure();
+            var line = new BillOfMaterial { UnitMeasure = unit };
+            Stored.Unchanged(unit);
+
+            unit.MarkAsDeleted();
+
+            Assert.Null(line.UnitMeasure);
+            Assert.Empty(unit.BillOfMaterials);
+            Assert.Equal(ObjectState.Deleted, unit.ChangeTracker.State);
+        }
+
+        [Fact]
         public void IdentifyingPrincipalChangesOnlyWhileTheDependentIsAdded()
         {
             var france = new CountryRegion { CountryRegionCode = "FR" };
