@@ -9,21 +9,21 @@ namespace ConsoleUi
     {
         static void Main(string[] args)
         {
-            var cli = new AddressServiceClient();
+            var client = new AddressServiceClient();
 
-            var xs = cli.GetAddresses();
+            var addresses = client.GetAddresses();
 
             // First() throws InvalidOperationException when the service returns no addresses; a
             // null array throws ArgumentNullException.
-            var a = xs.First();
+            var address = addresses.First();
 
-            Console.WriteLine(a.AddressLine1);
+            Console.WriteLine(address.AddressLine1);
 
-            a.AddressLine1 += "2";
+            address.AddressLine1 += "2";
 
             // Sends the whole object back, so the change to AddressLine1 reaches the service only
             // through this call.
-            cli.UpdateAddress(a);
+            client.UpdateAddress(address);
 
             Console.ReadKey();
         }
